@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
-using Velneto.RISr2.Lib.Exceptions;
 using Atalasoft.Twain;
 using Atalasoft.Imaging;
 using Atalasoft.Imaging.Codec;
@@ -10,7 +9,6 @@ using System.Drawing;
 using System.IO;
 using System.Threading.Tasks;
 using Velneto.RISr2.Lib.Scanning;
-using Velneto.RISr2.r2Common.Utils;
 using Velneto.RISr2.Configuration;
 
 namespace r2Atalasoft
