@@ -43,7 +43,8 @@ namespace r2Atalasoft
         private Device _device;
         private Acquisition _acquisition;
         /// <summary>
-        /// The last DPI picked by SelectDeviceResolution; zero until the first pick.
+        /// The last DPI picked by SelectDeviceResolution, or the device's own resolution when
+        /// SetSourceDevice has no document type DPI to apply; zero until then.
         /// </summary>
         float _currentDeviceDPI;
         /// <summary>
@@ -98,8 +99,8 @@ namespace r2Atalasoft
         }
 
         /// <summary>
-        /// Reads only the cache filled at construction, so devices attached since then are not
-        /// listed.
+        /// Reads only the cache filled by the last GetDeviceNames, at construction or since, so
+        /// devices attached after it are not listed.
         /// </summary>
         public override List<ScanDevice> GetDeviceNames_FAST()
         {
@@ -122,6 +123,10 @@ namespace r2Atalasoft
             if (_acquisition.SystemHasTwain == false || _acquisition.Devices.Count == 0)
                 return deviceNames;
 
+            // The cache is rebuilt, and the active device stays marked.
+            string activeDevice = GetDefaultDevice();
+            _ScanningDevices.Clear();
+
             foreach (Device soure in _acquisition.Devices)
             {
                 try
@@ -142,9 +147,9 @@ namespace r2Atalasoft
                         // A device that does not report ICAP_FRAMES is treated as a flatbed.
                         bool flatbed = !soure.QueryCapability(DeviceCapability.ICAP_FRAMES, true);
                         ScanDevice newDevice = new ScanDevice(soure.Identity.ProductName, supportedResolutions, soure.Resolution.X, true, soure.Frame, soure.PhysicalHeight, soure.PhysicalWidth,flatbed);
+                        newDevice.IsActive = newDevice.DeviceName == activeDevice;
                         
                         deviceNames.Add(newDevice);                      
-                        // The cache is never cleared here, so each call appends its devices again.
                         _ScanningDevices.Add(new InternalScanningDevices(soure, newDevice));
 
                         // Closed after probing. The Device object stays cached for SetSourceDevice
@@ -154,7 +159,8 @@ namespace r2Atalasoft
                 }
                 catch
                 {
-                    //try next device
+                    // Closed, in case it threw after opening. Then try the next device.
+                    soure.Close();
                 }
             }
             return deviceNames;
@@ -211,11 +217,10 @@ namespace r2Atalasoft
             {
               TwainResolution tmp = _device.Resolution;
               _scanResolution = new MyResolution(tmp.X,  tmp.Y,  tmp.Units);
+              _currentDeviceDPI = tmp.X;
             }
 
             _device.Close();
-            // _currentDeviceDPI only changes in the first branch; otherwise it still holds the
-            // previous pick, or zero.
             return _currentDeviceDPI;
           }
           // By the time this is thrown, the active flags have already been changed.
@@ -270,11 +275,13 @@ namespace r2Atalasoft
         /// </summary>
         public override string SelectSource()
         {
-            // Returns an empty string on cancel. The chosen device is not added to the cache or
-            // marked active.
+            // Returns an empty string on cancel. The chosen device is marked active in the cache,
+            // as SetSourceDevice does, so its DPIs are used when it scans.
             _device = _acquisition.ShowSelectSource();
             if (_device == null)
                 return "";
+            foreach (InternalScanningDevices i in _ScanningDevices)
+                i.SoftScanDevice.IsActive = i.SoftScanDevice.DeviceName == _device.Identity.ProductName;
             return _device.Identity.ProductName;
         }
 
@@ -307,9 +314,10 @@ namespace r2Atalasoft
               }
             }
             // A source still open from a kept-open session is reused rather than opened again.
-            if (_device.State != TwainState.SourceOpen)
+            // With no device at all, the connection failure is shown.
+            if (_device == null || _device.State != TwainState.SourceOpen)
             {
-                if (_device.TryOpen() == false)
+                if (_device == null || _device.TryOpen() == false)
                 {
                     MessageBox.Show("Unable to open a connection to the device.", "Scanner Connection Failed",
                         MessageBoxButtons.OK, MessageBoxIcon.Error);

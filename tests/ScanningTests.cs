@@ -43,14 +43,16 @@ namespace r2Atalasoft.Tests
         }
 
         /// <summary>
-        /// Chooses the device, acquires, and returns what the host's ImageAcquired event delivers.
+        /// Chooses the device (unless it is null), acquires, and returns what the host's
+        /// ImageAcquired event delivers.
         /// </summary>
         static List<Bitmap> Acquire(Scanning scanning, string device, ScanDocType docType)
         {
             List<Bitmap> delivered = null;
             ManualResetEvent notified = new ManualResetEvent(false);
             scanning.ImageAcquired += images => { delivered = images; notified.Set(); };
-            scanning.SetSourceDevice(device);
+            if (device != null)
+                scanning.SetSourceDevice(device);
             scanning.AcquireImage(docType);
             Assert.True(notified.WaitOne(10000));
             return delivered;
@@ -98,6 +100,12 @@ namespace r2Atalasoft.Tests
         public void Acquiring_delivers_the_crop_on_a_flatbed_and_every_page_of_a_feeder()
         {
             Scanning scanning = Open(Flatbed, Feeder);
+            using (FormAnswerer answerer = new FormAnswerer())
+            {
+                // No device chosen yet.
+                scanning.AcquireImage(new ScanDocType { DPI = 300 });
+                Assert.Equal(new[] { "Scanner Connection Failed" }, answerer.Captions);
+            }
             // The crop, in dots at the nearest DPI 300: 2 by 1 inches.
             Bitmap page = Acquire(scanning, "Flatbed", new ScanDocType { DPI = 250, CROP_AREA = new RectangleF(150, 300, 600, 300) }).Single();
             Assert.Equal((600, 300, 300f), (page.Width, page.Height, page.HorizontalResolution));
@@ -117,6 +125,8 @@ namespace r2Atalasoft.Tests
                 ((Button)form.AcceptButton).PerformClick();
             }))
                 Assert.Equal("Feeder", scanning.SelectSource());
+            // The chosen source scans without SetSourceDevice.
+            Assert.Equal(2, Acquire(scanning, null, new ScanDocType { DPI = 100 }).Count);
             using (new FormAnswerer())
                 Assert.Equal("", scanning.SelectSource());
         }
