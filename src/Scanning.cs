@@ -104,12 +104,12 @@ namespace r2Atalasoft
         /// </summary>
         public override List<ScanDevice> GetDeviceNames_FAST()
         {
-          List<ScanDevice> thatNames = new List<ScanDevice>();
+          List<ScanDevice> deviceNames = new List<ScanDevice>();
           foreach(InternalScanningDevices isd in _ScanningDevices)
           {
-            thatNames.Add(isd.SoftScanDevice);
+            deviceNames.Add(isd.SoftScanDevice);
           }
-          return thatNames;                 
+          return deviceNames;                 
         }
         /// <summary>
         /// Enumerates the TWAIN devices that can be opened and returns their descriptions.
@@ -127,17 +127,17 @@ namespace r2Atalasoft
             string activeDevice = GetDefaultDevice();
             _ScanningDevices.Clear();
 
-            foreach (Device soure in _acquisition.Devices)
+            foreach (Device source in _acquisition.Devices)
             {
                 try
                 {
                     // A device that will not open is skipped. Any exception from one device is
                     // swallowed so the others are still probed.
-                    if (soure.TryOpen())
+                    if (source.TryOpen())
                     {
                         List<float> supportedResolutions = new List<float>();
 
-                        foreach (TwainResolution tr in soure.GetSupportedResolutions())
+                        foreach (TwainResolution tr in source.GetSupportedResolutions())
                         {
                             // Only X is kept. SelectDeviceResolution later uses that value for
                             // both axes.
@@ -145,22 +145,22 @@ namespace r2Atalasoft
                         }
 
                         // A device that does not report ICAP_FRAMES is treated as a flatbed.
-                        bool flatbed = !soure.QueryCapability(DeviceCapability.ICAP_FRAMES, true);
-                        ScanDevice newDevice = new ScanDevice(soure.Identity.ProductName, supportedResolutions, soure.Resolution.X, true, soure.Frame, soure.PhysicalHeight, soure.PhysicalWidth,flatbed);
+                        bool flatbed = !source.QueryCapability(DeviceCapability.ICAP_FRAMES, true);
+                        ScanDevice newDevice = new ScanDevice(source.Identity.ProductName, supportedResolutions, source.Resolution.X, true, source.Frame, source.PhysicalHeight, source.PhysicalWidth,flatbed);
                         newDevice.IsActive = newDevice.DeviceName == activeDevice;
                         
                         deviceNames.Add(newDevice);                      
-                        _ScanningDevices.Add(new InternalScanningDevices(soure, newDevice));
+                        _ScanningDevices.Add(new InternalScanningDevices(source, newDevice));
 
                         // Closed after probing. The Device object stays cached for SetSourceDevice
                         // and AcquireImage.
-                        soure.Close();
+                        source.Close();
                     }
                 }
                 catch
                 {
                     // Closed, in case it threw after opening. Then try the next device.
-                    soure.Close();
+                    source.Close();
                 }
             }
             return deviceNames;
