@@ -242,8 +242,7 @@ namespace r2Atalasoft
             {
               foreach (float dpi in isd.SoftScanDevice.SupportedDPIs)
               {
-                float diff = dpi - aDPI;
-                dpis.Add(new float_dist(dpi, Math.Abs(diff)));
+                dpis.Add(new float_dist(dpi, Math.Abs(dpi - aDPI)));
               }
               dpis.Sort();
               break;
@@ -266,8 +265,7 @@ namespace r2Atalasoft
         public override float SelectClosestDeviceResolution(float aDPI)
         {
           // This also updates _currentDeviceDPI.
-          TwainResolution tr = SelectDeviceResolution(aDPI);          
-          return tr.X;
+          return SelectDeviceResolution(aDPI).X;
         }
 
         /// <summary>
